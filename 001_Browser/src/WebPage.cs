@@ -376,6 +376,8 @@ namespace Browser
             this.WebBrowser.Name = "WebBrowser";
             this.WebBrowser.Size = new System.Drawing.Size(150, 150);
             this.WebBrowser.TabIndex = 0;
+            this.WebBrowser.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(this.WebBrowser_DocumentCompleted);
+            this.WebBrowser.BeforeNewWindow += new EventHandler<ExtendedBrowserMessageEventArgs>(this.WebBrowser_BeforeNewWindow);
             // 
             // WebPage
             // 
