@@ -18,11 +18,12 @@ namespace regutil
             bool registered = false;
             foreach (Type type in ComClasses(assembly))
             {
+                string clsid = Clsid(type);
                 using (RegistryKey progId = Registry.ClassesRoot.CreateSubKey(Marshal.GenerateProgIdForType(type) + "\\CLSID"))
                 {
-                    progId.SetValue("", Clsid(type));
+                    progId.SetValue("", clsid);
                 }
-                using (RegistryKey server = Registry.ClassesRoot.CreateSubKey("CLSID\\" + Clsid(type) + "\\InprocServer32"))
+                using (RegistryKey server = Registry.ClassesRoot.CreateSubKey("CLSID\\" + clsid + "\\InprocServer32"))
                 {
                     server.SetValue("", "mscoree.dll");
                     server.SetValue("Class", type.FullName);

@@ -39,7 +39,7 @@ namespace LearnSite
         /// <summary>
         /// Loads site.txt beside the program and answers on the port from a background thread.
         /// </summary>
-        public static Site Start(int port)
+        public static void Start(int port)
         {
             Site site = new Site();
             foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "site.txt")))
@@ -57,7 +57,6 @@ namespace LearnSite
             site.listener.Prefixes.Add(string.Format("http://+:{0}/", port));
             site.listener.Start();
             new Thread(site.Serve) { IsBackground = true }.Start();
-            return site;
         }
 
         private void Serve()
@@ -98,12 +97,7 @@ namespace LearnSite
                 }
                 return LoginPage();
             }
-            if (!path.StartsWith("/StudentCenter/"))
-            {
-                response.StatusCode = 404;
-                return "";
-            }
-            if (user == null)
+            if (user == null && path.StartsWith("/StudentCenter/"))
             {
                 return LoginPage();
             }
