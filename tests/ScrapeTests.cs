@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using Browser;
 using Browser.Html;
 using Xunit;
@@ -66,6 +67,14 @@ namespace Tests
 
             http.GetHtml(LearnSiteProxy.Home, "txtUserName=student&txtPassword=123456", true);
             Assert.Matches("^,ASP.NET_SessionId=[0-9a-f]{32}$", http.SetCookie);
+
+            // A GET takes its data in the query; a helper without a container of its own still logs in.
+            Assert.Contains("教学平台--登录", http.GetHtml(LearnSiteProxy.Home, "a=1", false));
+            HttpHelper own = new HttpHelper(http.contentType, "*/*", "Tests");
+            using (StreamReader reader = new StreamReader(own.GetStream(LearnSiteProxy.Home, "txtUserName=student&txtPassword=123456", true, new CookieContainer())))
+            {
+                Assert.Contains("欢迎您回来", reader.ReadToEnd());
+            }
         }
     }
 }

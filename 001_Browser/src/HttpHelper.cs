@@ -127,12 +127,15 @@ public class HttpHelper {
     #region GetHtml
 
     /// <summary>
-    /// A null or empty postData turns the call into a plain GET on url. Non-ASCII text in postData
+    /// A null or empty postData turns the call into a plain GET on url; with isPost false the data
+    /// goes into url's query string, as a GET carries no body. Non-ASCII text in postData
     /// is sent in the machine's code page unless the caller has already percent-encoded it.
     /// </summary>
     public string GetHtml(string url, string postData, bool isPost, CookieContainer cookieContainer) {
         if (string.IsNullOrEmpty(postData)) { return GetHtml(url, cookieContainer); }
+        if (!isPost) { return GetHtml(GetUrl(url, postData), cookieContainer); }
 
+        HttpWebResponse resp = null;
         try {
             byte[] data = Encoding.Default.GetBytes(postData);
 
@@ -160,7 +163,7 @@ public class HttpHelper {
 
             // A 4xx or 5xx status makes GetResponse throw WebException, so an error page comes
             // back as an empty string.
-            HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
+            resp = req.GetResponse() as HttpWebResponse;
             Stream respStream = resp.GetResponseStream();
             StreamReader reader = new StreamReader(respStream, encoding);
             string result = reader.ReadToEnd();
@@ -177,7 +180,9 @@ public class HttpHelper {
             return result;
         }
         catch (Exception ex) {
-
+            if (null != resp) {
+                resp.Close();
+            }
             return string.Empty;
         }
     }
@@ -188,7 +193,9 @@ public class HttpHelper {
     /// </summary>
     public string GetHtml(string url, byte[] postData, bool isPost, CookieContainer cookieContainer) {
         if (postData == null) { return GetHtml(url, cookieContainer); }
+        if (!isPost) { return GetHtml(GetUrl(url, Encoding.Default.GetString(postData)), cookieContainer); }
 
+        HttpWebResponse resp = null;
         try {
             byte[] data = postData;
 
@@ -209,7 +216,7 @@ public class HttpHelper {
             stream.Write(data, 0, data.Length);
             stream.Close();
 
-            HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
+            resp = req.GetResponse() as HttpWebResponse;
             Stream respStream = resp.GetResponseStream();
             StreamReader reader = new StreamReader(respStream, encoding);
             string result = reader.ReadToEnd();
@@ -230,14 +237,18 @@ public class HttpHelper {
             return result;
         }
         catch (Exception ex) {
-
+            if (null != resp) {
+                resp.Close();
+            }
             return string.Empty;
         }
     }
 
     public string GetHtml(string url, string referer, string postData, bool isPost, CookieContainer cookieContainer) {
         if (string.IsNullOrEmpty(postData)) { return GetHtml(url, cookieContainer); }
+        if (!isPost) { return GetHtml(GetUrl(url, postData), referer, cookieContainer); }
 
+        HttpWebResponse resp = null;
         try {
             byte[] data = Encoding.Default.GetBytes(postData);
 
@@ -258,7 +269,7 @@ public class HttpHelper {
             stream.Write(data, 0, data.Length);
             stream.Close();
 
-            HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
+            resp = req.GetResponse() as HttpWebResponse;
             Stream respStream = resp.GetResponseStream();
             StreamReader reader = new StreamReader(respStream, encoding);
             string result = reader.ReadToEnd();
@@ -279,7 +290,9 @@ public class HttpHelper {
             return result;
         }
         catch (Exception ex) {
-
+            if (null != resp) {
+                resp.Close();
+            }
             return string.Empty;
         }
     }
@@ -289,6 +302,7 @@ public class HttpHelper {
     /// </summary>
     public string GetHtml(string url, CookieContainer cookieContainer) {
 
+        HttpWebResponse resp = null;
         try {
             HttpWebRequest req = WebRequest.Create(url) as HttpWebRequest;
             req.CookieContainer = cookieContainer;
@@ -299,15 +313,15 @@ public class HttpHelper {
             req.Method = "GET";
             req.KeepAlive = false;
 
-            HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
+            resp = req.GetResponse() as HttpWebResponse;
             Stream respStream = resp.GetResponseStream();
             StreamReader reader = new StreamReader(respStream, encoding);
             string result = reader.ReadToEnd();
 
-            // These go into the instance CookieContainer, not the cookieContainer argument.
-            // HttpWebRequest has already stored them in the argument, so when both are the same
-            // object they are added twice.
-            if (resp.Cookies != null && resp.Cookies.Count > 0) {
+            // These go into the instance CookieContainer, when there is one, not the cookieContainer
+            // argument. HttpWebRequest has already stored them in the argument, so when both are
+            // the same object they are added twice.
+            if (CookieContainer != null && resp.Cookies != null && resp.Cookies.Count > 0) {
                 CookieContainer.Add(resp.Cookies);
             }
 
@@ -327,13 +341,16 @@ public class HttpHelper {
             return result;
         }
         catch (Exception ex) {
-
+            if (null != resp) {
+                resp.Close();
+            }
             return string.Empty;
         }
     }
 
     public string GetHtml(string url, string referer, CookieContainer cookieContainer) {
 
+        HttpWebResponse resp = null;
         try {
             HttpWebRequest req = WebRequest.Create(url) as HttpWebRequest;
             req.CookieContainer = cookieContainer;
@@ -344,12 +361,12 @@ public class HttpHelper {
             req.Method = "GET";
             req.KeepAlive = false;
 
-            HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
+            resp = req.GetResponse() as HttpWebResponse;
             Stream respStream = resp.GetResponseStream();
             StreamReader reader = new StreamReader(respStream, encoding);
             string result = reader.ReadToEnd();
 
-            if (resp.Cookies != null && resp.Cookies.Count > 0) {
+            if (CookieContainer != null && resp.Cookies != null && resp.Cookies.Count > 0) {
                 CookieContainer.Add(resp.Cookies);
             }
 
@@ -369,7 +386,9 @@ public class HttpHelper {
             return result;
         }
         catch (Exception ex) {
-
+            if (null != resp) {
+                resp.Close();
+            }
             return string.Empty;
         }
     }
@@ -400,7 +419,7 @@ public class HttpHelper {
             resp = req.GetResponse() as HttpWebResponse;
             Stream respStream = resp.GetResponseStream();
 
-            if (resp.Cookies != null && resp.Cookies.Count > 0) {
+            if (CookieContainer != null && resp.Cookies != null && resp.Cookies.Count > 0) {
                 CookieContainer.Add(resp.Cookies);
             }
 
@@ -443,7 +462,7 @@ public class HttpHelper {
             resp = req.GetResponse() as HttpWebResponse;
             Stream respStream = resp.GetResponseStream();
 
-            if (resp.Cookies != null && resp.Cookies.Count > 0) {
+            if (CookieContainer != null && resp.Cookies != null && resp.Cookies.Count > 0) {
                 CookieContainer.Add(resp.Cookies);
             }
 
@@ -473,11 +492,15 @@ public class HttpHelper {
     /// </summary>
     public Stream GetStream(string url, string postData, bool isPost, CookieContainer cookieContainer) {
         if (null == postData) { return GetStream(url, cookieContainer); }
+        if (!isPost) { return GetStream(GetUrl(url, postData), cookieContainer); }
+
+        HttpWebRequest req = null;
+        HttpWebResponse resp = null;
 
         try {
             byte[] data = Encoding.Default.GetBytes(postData);
 
-            HttpWebRequest req = WebRequest.Create(url) as HttpWebRequest;
+            req = WebRequest.Create(url) as HttpWebRequest;
             req.CookieContainer = cookieContainer;
             req.ContentType = this.contentType;
             req.Referer = url;
@@ -494,10 +517,10 @@ public class HttpHelper {
             stream.Write(data, 0, data.Length);
             stream.Close();
 
-            HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
+            resp = req.GetResponse() as HttpWebResponse;
             Stream respStream = resp.GetResponseStream();
 
-            if (resp.Cookies != null && resp.Cookies.Count > 0) {
+            if (CookieContainer != null && resp.Cookies != null && resp.Cookies.Count > 0) {
                 this.CookieContainer.Add(resp.Cookies);
             }
 
@@ -512,7 +535,12 @@ public class HttpHelper {
             return respStream;
         }
         catch (Exception ex) {
-
+            if (null != req) {
+                req.Abort();
+            }
+            if (null != resp) {
+                resp.Close();
+            }
             return null;
         }
     }
@@ -520,11 +548,15 @@ public class HttpHelper {
     public Stream GetStream(string url, string referer, string postData, bool isPost, CookieContainer cookieContainer) {
         // The GET fallback drops the referer.
         if (null == postData) { return GetStream(url, cookieContainer); }
+        if (!isPost) { return GetStream(GetUrl(url, postData), referer, cookieContainer); }
+
+        HttpWebRequest req = null;
+        HttpWebResponse resp = null;
 
         try {
             byte[] data = Encoding.Default.GetBytes(postData);
 
-            HttpWebRequest req = WebRequest.Create(url) as HttpWebRequest;
+            req = WebRequest.Create(url) as HttpWebRequest;
             req.CookieContainer = cookieContainer;
             req.ContentType = this.contentType;
             req.Referer = referer;
@@ -541,10 +573,10 @@ public class HttpHelper {
             stream.Write(data, 0, data.Length);
             stream.Close();
 
-            HttpWebResponse resp = req.GetResponse() as HttpWebResponse;
+            resp = req.GetResponse() as HttpWebResponse;
             Stream respStream = resp.GetResponseStream();
 
-            if (resp.Cookies != null && resp.Cookies.Count > 0) {
+            if (CookieContainer != null && resp.Cookies != null && resp.Cookies.Count > 0) {
                 this.CookieContainer.Add(resp.Cookies);
             }
 
@@ -558,7 +590,12 @@ public class HttpHelper {
             return respStream;
         }
         catch (Exception ex) {
-
+            if (null != req) {
+                req.Abort();
+            }
+            if (null != resp) {
+                resp.Close();
+            }
             return null;
         }
     }
@@ -651,6 +688,14 @@ public class HttpHelper {
         // Only the trailing comma is trimmed. A header with no usable pairs yields "", which makes
         // SetCookie ",".
         return str.ToString().Trim(',');
+    }
+
+    /// <summary>
+    /// A GET carries no body, so its data goes into the query string.
+    /// </summary>
+    private string GetUrl(string url, string data) {
+        if (data.Length == 0) { return url; }
+        return url + (url.Contains("?") ? "&" : "?") + data;
     }
 
     private int GetDynamicDelay() {
