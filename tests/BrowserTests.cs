@@ -90,6 +90,7 @@ namespace Tests
         [Fact]
         public void CourseList_OpensEachCourseOnce_AndShowsItsPoints()
         {
+            System.Timers.Timer timer;
             using (FrmMain main = new FrmMain())
             {
                 WebPage page = Login(main);
@@ -100,17 +101,32 @@ namespace Tests
                 Raise(page, "OnLoadCourseListCompleted", new CourseEventArgs(urls));
                 Assert.Equal(3, tabs.TabCount);
 
-                // The points timer: its first tick refreshes the page, later ones report the points.
+                // The points timer starts with each load of the page; its first tick refreshes the
+                // page, the next reports the points, on the window's thread.
+                tabs.SelectedIndex = 1;
                 WebPage course = (WebPage)tabs.TabPages[1].Controls[0];
-                Label status = Find<Label>(main, "LblStatus");
-                for (int tick = 1; tick <= 2; tick++)
+                timer = (System.Timers.Timer)typeof(WebPage).GetField("Timer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(course);
+                int ticks = 0, ticksBeforePoints = -1;
+                bool onWindowThread = false;
+                Thread window = Thread.CurrentThread;
+                course.LoadIntegralCompleted += delegate
                 {
-                    ThreadPool.QueueUserWorkItem(delegate { Raise(course, "Timer_Elapsed", null, null); });
-                    Thread.Sleep(500);
+                    if (ticksBeforePoints < 0) { ticksBeforePoints = ticks; onWindowThread = Thread.CurrentThread == window; }
+                };
+                Raise(course, "WebBrowser_DocumentCompleted", null, null);
+                Raise(course, "WebBrowser_DocumentCompleted", null, null);
+                timer.Elapsed += delegate { ticks++; };
+                timer.Interval = 100;
+                for (int wait = 0; wait < 500 && ticksBeforePoints < 0; wait++)
+                {
                     Application.DoEvents();
-                    Assert.Equal(tick == 2, status.Text.StartsWith("积分更新："));
+                    Thread.Sleep(10);
                 }
+                Assert.Equal(1, ticksBeforePoints);
+                Assert.True(onWindowThread);
+                Assert.StartsWith("积分更新：", Find<Label>(main, "LblStatus").Text);
             }
+            Assert.False(timer.Enabled);
         }
     }
 }

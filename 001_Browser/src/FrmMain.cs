@@ -57,8 +57,7 @@ namespace Browser
 
         private void Page_LoadIntegralCompleted(object sender, EventArgs e)
         {
-            // Raised on a timer thread.
-            BeginInvoke(new MethodInvoker(delegate { LblStatus.Text = "积分更新：" + DateTime.Now.ToString("HH:mm:ss"); }));
+            LblStatus.Text = "积分更新：" + DateTime.Now.ToString("HH:mm:ss");
         }
     }
 }

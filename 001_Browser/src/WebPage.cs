@@ -125,6 +125,10 @@ namespace Browser
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                Timer.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -263,9 +267,12 @@ namespace Browser
         /// </summary>
         private void ProcessIntegral()
         {
-            // 60000 ms is one minute. No SynchronizingObject is set, so Elapsed and
-            // LoadIntegralCompleted run on a thread-pool thread, not the UI thread.
+            // 60000 ms is one minute. The control is the SynchronizingObject, so Elapsed and
+            // LoadIntegralCompleted run on the UI thread. Each load of the page comes here, and
+            // the handler is attached only once.
             Timer.Interval = 60000;
+            Timer.SynchronizingObject = this;
+            Timer.Elapsed -= Timer_Elapsed;
             Timer.Elapsed += Timer_Elapsed;
             Timer.Start();
         }
