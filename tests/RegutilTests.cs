@@ -34,6 +34,7 @@ namespace Tests
 
             Assert.Equal("UnregisterAssembly Success", Regutil("/u ./Browser.exe"));
             Assert.Equal("", Regutil("/u ./Browser.exe"));
+            Assert.StartsWith("Usage:", Regutil("/u"));
         }
     }
 }

@@ -26,6 +26,11 @@ namespace regutil
                 // the file must then be the second argument.
                 if ((args[0][0] == '/') || (args[0][0] == '-'))
                 {
+                        if ((args[0].Length < 2) || (args.Length < 2))
+                        {
+                            outp("Usage: regutil [/r|/u] file");
+                            return;
+                        }
                         cmd = args[0][1];
                         sfile = args[1];
                 }
