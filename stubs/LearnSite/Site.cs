@@ -1,5 +1,5 @@
 // Stand-in for the learning site http://learn.open.com.cn, which can't be reached here. It serves
-// only the pages that 001_Browser asks for, built from site.txt and the request. Programs reach it
+// only the pages that Browser asks for, built from site.txt and the request. Programs reach it
 // through a proxy setting: run it on a loopback port and start them with
 // http_proxy=http://127.0.0.1:PORT.
 using System;
