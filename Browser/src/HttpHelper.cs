@@ -46,10 +46,9 @@ public class HttpHelper {
 
     /// <summary>
     /// This becomes ServicePoint.ConnectionLimit in GetStream, the number of connections allowed at
-    /// once to the host. It is not a retry count. The ServicePoint is shared by every request to
-    /// that host in the process.
+    /// once to the host. The ServicePoint is shared by every request to that host in the process.
     /// </summary>
-    private int maxTry = 300;
+    private int connectionLimit = 300;
 
     /// <summary>
     /// Holds the last Set-Cookie header seen, reduced to name=value pairs with a leading comma.
@@ -411,7 +410,7 @@ public class HttpHelper {
             req = WebRequest.Create(url) as HttpWebRequest;
             req.CookieContainer = cookieContainer;
             req.ContentType = this.contentType;
-            req.ServicePoint.ConnectionLimit = maxTry;
+            req.ServicePoint.ConnectionLimit = connectionLimit;
             req.Accept = accept;
             req.UserAgent = userAgent;
             req.Method = "GET";
@@ -454,7 +453,7 @@ public class HttpHelper {
             req.CookieContainer = cookieContainer;
             req.ContentType = this.contentType;
             req.Referer = referer;
-            req.ServicePoint.ConnectionLimit = maxTry;
+            req.ServicePoint.ConnectionLimit = connectionLimit;
             req.Accept = accept;
             req.UserAgent = userAgent;
             req.Method = "GET";
@@ -665,7 +664,7 @@ public class HttpHelper {
 
     #endregion 自动使用该类中有的对象
 
-    #region MyRegion
+    #region 辅助方法
 
     /// <summary>
     /// Reduces a raw Set-Cookie header to comma-joined name=value pairs and drops the path, domain
@@ -704,6 +703,6 @@ public class HttpHelper {
         return 0;
     }
 
-    #endregion MyRegion
+    #endregion 辅助方法
 
 }
