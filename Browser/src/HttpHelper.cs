@@ -168,7 +168,7 @@ public class HttpHelper {
             string result = reader.ReadToEnd();
 
             if (resp.Headers["Set-Cookie"] != null) {
-                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"].ToString());
+                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"]);
             }
 
             reader.Close();
@@ -221,7 +221,7 @@ public class HttpHelper {
             string result = reader.ReadToEnd();
 
             if (resp.Headers["Set-Cookie"] != null) {
-                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"].ToString());
+                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"]);
             }
 
             if (resp.ResponseUri != null) {
@@ -274,7 +274,7 @@ public class HttpHelper {
             string result = reader.ReadToEnd();
 
             if (resp.Headers["Set-Cookie"] != null) {
-                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"].ToString());
+                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"]);
             }
 
             if (resp.ResponseUri != null) {
@@ -325,7 +325,7 @@ public class HttpHelper {
             }
 
             if (resp.Headers["Set-Cookie"] != null) {
-                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"].ToString());
+                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"]);
             }
 
             if (resp.ResponseUri != null) {
@@ -370,7 +370,7 @@ public class HttpHelper {
             }
 
             if (resp.Headers["Set-Cookie"] != null) {
-                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"].ToString());
+                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"]);
             }
 
             if (resp.ResponseUri != null) {
@@ -423,7 +423,7 @@ public class HttpHelper {
             }
 
             if (resp.Headers["Set-Cookie"] != null) {
-                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"].ToString());
+                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"]);
             }
 
             if (resp.ResponseUri != null) {
@@ -466,7 +466,7 @@ public class HttpHelper {
             }
 
             if (resp.Headers["Set-Cookie"] != null) {
-                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"].ToString());
+                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"]);
             }
 
             if (resp.ResponseUri != null) {
@@ -524,7 +524,7 @@ public class HttpHelper {
             }
 
             if (resp.Headers["Set-Cookie"] != null) {
-                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"].ToString());
+                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"]);
             }
 
             if (resp.ResponseUri != null) {
@@ -580,7 +580,7 @@ public class HttpHelper {
             }
 
             if (resp.Headers["Set-Cookie"] != null) {
-                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"].ToString());
+                SetCookie = "," + GetSetCookie(resp.Headers["Set-Cookie"]);
             }
 
             if (resp.ResponseUri != null) {
