@@ -145,7 +145,7 @@ public class HttpHelper {
             req.Referer = url;
             req.Accept = accept;
             req.UserAgent = userAgent;
-            req.Method = isPost ? "POST" : "GET";
+            req.Method = "POST";
             req.ContentLength = data.Length;
             // Without this, .NET adds "Expect: 100-continue" and waits for the server's interim
             // reply before it sends the body.
@@ -204,7 +204,7 @@ public class HttpHelper {
             req.Referer = url;
             req.Accept = accept;
             req.UserAgent = userAgent;
-            req.Method = isPost ? "POST" : "GET";
+            req.Method = "POST";
             req.ContentLength = data.Length;
             req.ServicePoint.Expect100Continue = false;
             if (!string.IsNullOrEmpty(username)) {
@@ -257,7 +257,7 @@ public class HttpHelper {
             req.Referer = referer;
             req.Accept = accept;
             req.UserAgent = userAgent;
-            req.Method = isPost ? "POST" : "GET";
+            req.Method = "POST";
             req.ContentLength = data.Length;
             req.ServicePoint.Expect100Continue = false;
             if (!string.IsNullOrEmpty(username)) {
@@ -505,7 +505,7 @@ public class HttpHelper {
             req.Referer = url;
             req.Accept = accept;
             req.UserAgent = userAgent;
-            req.Method = isPost ? "POST" : "GET";
+            req.Method = "POST";
             req.ContentLength = data.Length;
             req.ServicePoint.Expect100Continue = false;
             if (!string.IsNullOrEmpty(username)) {
@@ -561,7 +561,7 @@ public class HttpHelper {
             req.Referer = referer;
             req.Accept = accept;
             req.UserAgent = userAgent;
-            req.Method = isPost ? "POST" : "GET";
+            req.Method = "POST";
             req.ContentLength = data.Length;
             req.ServicePoint.Expect100Continue = false;
             if (!string.IsNullOrEmpty(username)) {
